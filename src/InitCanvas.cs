@@ -25,6 +25,9 @@ public class InitCanvas : MonoBehaviour
         tower.transform.GetChild(1).GetComponent<TowerRange>().level = level;
     }
 
+    /// <summary>
+    /// Shows the coins, health and wave; type tells which changed (1 all, 2 health, 3 coins).
+    /// </summary>
     public void updatePrice(int type)
     {
         int waveSize = GetComponent<InitMap>().mWaveSize;
