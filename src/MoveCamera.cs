@@ -244,8 +244,6 @@ public class MoveCamera : MonoBehaviour
                 transform.position = posptz;
 
                 PlayerPrefs.SetFloat("CameraPos", posptz.y);
-                PlayerPrefs.SetFloat("CameraPosX", posptz.x);
-                PlayerPrefs.SetFloat("CameraPosZ", posptz.z);
 
                 posptz.y = 0;
                 posptz.x = transform.position.x;
@@ -279,6 +277,8 @@ public class MoveCamera : MonoBehaviour
                     posptz.z =  transform.position.z + (mLimitMin - mBottomPosPre.position.z );
                 }
                 transform.position = posptz;                
+                PlayerPrefs.SetFloat("CameraPosX", posptz.x);
+                PlayerPrefs.SetFloat("CameraPosZ", posptz.z);
             }
         }
     }

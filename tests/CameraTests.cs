@@ -50,6 +50,7 @@ public class CameraTests : SceneTest
         Engine.Run(1);
         Transform bottom = camera.GetComponent<MoveCamera>().mBottomPosPre;
         Assert.Equal((54f, 1f, 1f), (camera.position.y, (float)System.Math.Round(bottom.position.x, 3), (float)System.Math.Round(bottom.position.z, 3)));
+        Assert.Equal((camera.position.x, camera.position.z), (PlayerPrefs.GetFloat("CameraPosX"), PlayerPrefs.GetFloat("CameraPosZ")));
 
         Input.axes.Clear();
         Input.touches.Add(new Touch { position = new Vector2(100, 100), deltaPosition = new Vector2(-10, 0) });
