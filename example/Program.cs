@@ -145,7 +145,7 @@ public static class Host
         screen.mTextHeath = add<Text>("Health", canvas);
         screen.mTextWave = add<Text>("Wave", canvas);
         screen.mTextAlert = add<Text>("Alert", canvas, false);
-        screen.mTextAlert.gameObject.AddComponent<ALertText>();
+        screen.mTextAlert.gameObject.AddComponent<AlertText>();
         screen.mTextAlert.gameObject.AddComponent<Animator>();
         node("Pause", canvas);
         node("PlusPos", canvas, 640, 600);

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections;
-public class ALertText : MonoBehaviour {
+public class AlertText : MonoBehaviour {
 
 
     void OnEnable()
