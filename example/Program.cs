@@ -112,7 +112,7 @@ public static class Host
     static GameObject area(string name, float time)
     {
         GameObject area = effect(name, time);
-        area.AddComponent<EffectAria>();
+        area.AddComponent<EffectArea>();
         Collider trigger = area.AddComponent<Collider>();
         trigger.isTrigger = true;
         trigger.radius = 4;

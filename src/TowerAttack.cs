@@ -213,7 +213,7 @@ public class TowerAttack : MonoBehaviour
 				gameObject = ObjectPoolerManager.Instance.thunderPooler.GetPooledObject();
 				gameObject.transform.position = position;
 				// The thunder effect gets the model, so it can presumably use it for area damage.
-				gameObject.GetComponent<EffectAria>().mModel = tower;
+				gameObject.GetComponent<EffectArea>().mModel = tower;
 				break;
 			case 3:
 				// A looping sound child is switched on only when the MusicSound setting is 0;
@@ -241,7 +241,7 @@ public class TowerAttack : MonoBehaviour
 				position.y += 3f;
 				gameObject = ObjectPoolerManager.Instance.smallFirePooler.GetPooledObject();
 				gameObject.transform.position = position;
-				gameObject.GetComponent<EffectAria>().mModel = tower;
+				gameObject.GetComponent<EffectArea>().mModel = tower;
 				break;
 			case 8:
 				if (PlayerPrefs.GetInt("MusicSound") == 0)
@@ -256,7 +256,7 @@ public class TowerAttack : MonoBehaviour
 				position.y += 3f;
 				gameObject = ObjectPoolerManager.Instance.explosionAcidPooler.GetPooledObject();
 				gameObject.transform.position = position;
-				gameObject.GetComponent<EffectAria>().mModel = tower;
+				gameObject.GetComponent<EffectArea>().mModel = tower;
 				break;
 			case 9:
 				// Ice from level 4 up skips enemy level 6 and parents the ice to the enemy, so the

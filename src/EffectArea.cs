@@ -4,7 +4,7 @@ using UnityEngine;
 /// A thunder, fire or acid area: an enemy that comes in is hit with the tower's model, and acid
 /// (state 8) keeps hitting it every second through this area's EnemyEffect.
 /// </summary>
-public class EffectAria : MonoBehaviour
+public class EffectArea : MonoBehaviour
 {
     public TowerModel mModel;
 
