@@ -30,9 +30,9 @@ public class TowerAttack : MonoBehaviour
 		TowerAttack.mTower = tower;
 		TowerAttack.mEnemy = enemy;
 		TowerAttack.mModel = model;
-		TowerAttack.intFlash();
+		TowerAttack.initFlash();
 		TowerAttack.initWeapon(model);
-		TowerAttack.intEffect(model);
+		TowerAttack.initEffect(model);
 	}
 
 	/// <summary>
@@ -81,7 +81,7 @@ public class TowerAttack : MonoBehaviour
 				break;
 			case 9:
 				// Ice at level 4 and above only plays a sound here; its damage is handled in
-				// intEffect.
+				// initEffect.
 				if (TowerAttack.mModel.level <= 3)
 				{
 					AudioManager.Instance.PlayTowerInit(3);
@@ -103,7 +103,7 @@ public class TowerAttack : MonoBehaviour
 	/// <summary>
 	/// Muzzle effects spawn at the weapon position with up to 0.2 of random jitter on each axis.
 	/// </summary>
-	private static void intFlash()
+	private static void initFlash()
 	{
 		Vector3 position = TowerAttack.mTower.transform.position;
 		position.x += UnityEngine.Random.Range(-0.2f, 0.2f);
@@ -177,7 +177,7 @@ public class TowerAttack : MonoBehaviour
 	/// Applies damage and hit visuals to the enemy; which enemy levels are skipped depends on the
 	/// tower state.
 	/// </summary>
-	private static void intEffect(TowerModel tower)
+	private static void initEffect(TowerModel tower)
 	{
 		Vector3 position = TowerAttack.mEnemy.transform.position;
 		GameObject gameObject = null;
@@ -212,7 +212,7 @@ public class TowerAttack : MonoBehaviour
 				position.x += UnityEngine.Random.Range(-0.5f, 0.5f);
 				gameObject = ObjectPoolerManager.Instance.thunderPooler.GetPooledObject();
 				gameObject.transform.position = position;
-				// The thunder effect gets the model, so it can presumably use it for area damage.
+				// The thunder area gets the model, so it hits the enemies that come into it (EffectArea).
 				gameObject.GetComponent<EffectArea>().mModel = tower;
 				break;
 			case 3:
@@ -220,10 +220,10 @@ public class TowerAttack : MonoBehaviour
 				// TowerRange.turnOffWeapon switches it off.
 				if (PlayerPrefs.GetInt("MusicSound") == 0)
 				{
-					GameObject gameObject2 = GameObject.Find("MainSound").transform.GetChild(2).gameObject;
-					if (!gameObject2.activeSelf)
+					GameObject loopSound = GameObject.Find("MainSound").transform.GetChild(2).gameObject;
+					if (!loopSound.activeSelf)
 					{
-						gameObject2.SetActive(true);
+						loopSound.SetActive(true);
 					}
 				}
 				TowerAttack.mEnemy.GetComponent<Enemy>().setAttack(tower);
@@ -231,10 +231,10 @@ public class TowerAttack : MonoBehaviour
 			case 6:
 				if (PlayerPrefs.GetInt("MusicSound") == 0)
 				{
-					GameObject gameObject3 = GameObject.Find("MainSound").transform.GetChild(1).gameObject;
-					if (!gameObject3.activeSelf)
+					GameObject loopSound = GameObject.Find("MainSound").transform.GetChild(1).gameObject;
+					if (!loopSound.activeSelf)
 					{
-						gameObject3.SetActive(true);
+						loopSound.SetActive(true);
 					}
 				}
 				TowerAttack.mEnemy.GetComponent<Enemy>().setAttack(tower);
@@ -246,10 +246,10 @@ public class TowerAttack : MonoBehaviour
 			case 8:
 				if (PlayerPrefs.GetInt("MusicSound") == 0)
 				{
-					GameObject gameObject4 = GameObject.Find("MainSound").transform.GetChild(1).gameObject;
-					if (!gameObject4.activeSelf)
+					GameObject loopSound = GameObject.Find("MainSound").transform.GetChild(1).gameObject;
+					if (!loopSound.activeSelf)
 					{
-						gameObject4.SetActive(true);
+						loopSound.SetActive(true);
 					}
 				}
 				TowerAttack.mEnemy.GetComponent<Enemy>().setAttack(tower);
