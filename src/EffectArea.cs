@@ -14,7 +14,7 @@ public class EffectArea : MonoBehaviour
         {
             if (mModel.state == 8)
             {
-                GetComponent<EnemyEffect>().acidDame(col.gameObject, mModel);
+                GetComponent<EnemyEffect>().acidDamage(col.gameObject, mModel);
             }
             else
             {

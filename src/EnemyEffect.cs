@@ -46,11 +46,11 @@ public class EnemyEffect : MonoBehaviour
 		base.gameObject.SetActive(false);
 	}
 
-	public void acidDame(GameObject enemy, TowerModel model)
+	public void acidDamage(GameObject enemy, TowerModel model)
 	{
 		if (base.gameObject.activeSelf && enemy.activeSelf)
 		{
-			base.StartCoroutine(this.acidDame2(enemy, model));
+			base.StartCoroutine(this.acidDamageEverySecond(enemy, model));
 		}
 	}
 
@@ -58,7 +58,7 @@ public class EnemyEffect : MonoBehaviour
 	/// Deals one hit per second, the first hit at once, until the enemy or this effect goes
 	/// inactive.
 	/// </summary>
-	public IEnumerator acidDame2(GameObject enemy, TowerModel model)
+	public IEnumerator acidDamageEverySecond(GameObject enemy, TowerModel model)
 	{
 		while (enemy.activeSelf && base.gameObject.activeSelf)
 		{
@@ -66,6 +66,5 @@ public class EnemyEffect : MonoBehaviour
 			yield return new WaitForSeconds(1f);
 
 		}
-		yield break;
 	}
 }
