@@ -159,15 +159,15 @@ public class TowerRange : MonoBehaviour
 		// Fires at most once every timeAttack seconds, measured from the last shot or from Start.
 		if (Time.time - this.curTime >= this.timeAttack)
 		{
-			Transform transform = null;
+			Transform firePoint = null;
 			if (this.state == 2)
 			{
-				transform = this.weapon.transform;
-				base.StartCoroutine(this.turnoffWeapon(0.2f));
+				firePoint = this.weapon.transform;
+				base.StartCoroutine(this.turnOffWeaponAfter(0.2f));
 			}
 			else if (this.state == 3)
 			{
-				transform = this.weapon.transform.GetChild(0);
+				firePoint = this.weapon.transform.GetChild(0);
 				this.weapon.transform.GetChild(2).gameObject.SetActive(true);
 				if (this.level == 3)
 				{
@@ -183,33 +183,33 @@ public class TowerRange : MonoBehaviour
 			}
 			else if (this.state == 4)
 			{
-				transform = this.weapon.transform;
+				firePoint = this.weapon.transform;
 			}
 			else if (this.state == 5 || (this.state == 9 && this.level <= 3))
 			{
-				transform = this.weapon.transform.GetChild(0).GetChild(0);
+				firePoint = this.weapon.transform.GetChild(0).GetChild(0);
 			}
 			else if (this.state == 6 || this.state == 8 || (this.state == 9 && this.level >= 4) || this.state == 10)
 			{
 				this.weapon.transform.GetChild(1).gameObject.SetActive(true);
-				transform = this.weapon.transform.GetChild(0);
+				firePoint = this.weapon.transform.GetChild(0);
 				if (this.state == 10)
 				{
-					base.StartCoroutine(this.turnoffWeapon(4.75f));
+					base.StartCoroutine(this.turnOffWeaponAfter(4.75f));
 				}
 			}
 			else
 			{
-				transform = this.weapon.transform.GetChild(0);
+				firePoint = this.weapon.transform.GetChild(0);
 			}
 			// State 7 fires only when its particle size has charged to 5 or more, then resets it
 			// to 0.
-			if (this.state != 7 || (this.state == 7 && transform.GetChild(0).GetComponent<ParticleSystem>().startSize >= 5f))
+			if (this.state != 7 || (this.state == 7 && firePoint.GetChild(0).GetComponent<ParticleSystem>().startSize >= 5f))
 			{
-				TowerAttack.InitAttack(this.mModel, transform.gameObject, this.enemy);
+				TowerAttack.InitAttack(this.mModel, firePoint.gameObject, this.enemy);
 				if (this.state == 7)
 				{
-					transform.GetChild(0).GetComponent<ParticleSystem>().startSize = 0f;
+					firePoint.GetChild(0).GetComponent<ParticleSystem>().startSize = 0f;
 				}
 			}
 			// The timer resets even when state 7 did not fire, so its charge and fire interval run
@@ -219,8 +219,7 @@ public class TowerRange : MonoBehaviour
 		// For state 2 the parent's child 0 is shown again once half the interval has passed.
 		if (this.state == 2 && Time.time - this.curTime >= this.timeAttack / 2f)
 		{
-			Transform transform2 = this.weapon.transform;
-			transform2.parent.GetChild(0).gameObject.SetActive(true);
+			this.weapon.transform.parent.GetChild(0).gameObject.SetActive(true);
 		}
 		else if (this.state == 7 && this.weapon.transform.GetChild(0).GetChild(0).GetComponent<ParticleSystem>().startSize < 7f)
 		{
@@ -229,7 +228,7 @@ public class TowerRange : MonoBehaviour
 		}
 	}
 
-	private IEnumerator turnoffWeapon(float time)
+	private IEnumerator turnOffWeaponAfter(float time)
 	{
 		yield return new WaitForSeconds(time);
 
@@ -242,6 +241,5 @@ public class TowerRange : MonoBehaviour
 		{
 			this.weapon.transform.GetChild(1).gameObject.SetActive(false);
 		}
-		yield break;
 	}
 }
