@@ -45,7 +45,7 @@ public class InitMap : MonoBehaviour
         }
         else
         {
-            Transform mTwoerPos = GameObject.Find("Map").transform.GetChild(3);
+            Transform mTowerPos = GameObject.Find("Map").transform.GetChild(3);
 
             string[] kDt = init.Split('@')[0].Split('_');
             string[] kTower = init.Split('@')[1].Split('*');
@@ -64,11 +64,11 @@ public class InitMap : MonoBehaviour
                 // read.
                 for (int i = 0; i < kTower.Length - 1; i++)
                 {
-                    string[] tne = kTower[i].Split('_');
+                    string[] tower = kTower[i].Split('_');
                     // Each tower entry is "slotIndex_state_level"; the slot index is the child
                     // position under the map's fourth child, so slot order in the map prefab must
                     // not change between saves.
-                    GetComponent<InitCanvas>().initTower(true, mTwoerPos.GetChild(int.Parse(tne[0])).gameObject, int.Parse(tne[1]), int.Parse(tne[2]));
+                    GetComponent<InitCanvas>().initTower(true, mTowerPos.GetChild(int.Parse(tower[0])).gameObject, int.Parse(tower[1]), int.Parse(tower[2]));
                 }
             }
             if (!kEnemy.Equals(string.Empty))
@@ -402,16 +402,16 @@ public class InitMap : MonoBehaviour
         {
             string kSave = string.Empty;
             kSave += Global.sCurWave + "_" + Global.sHeath + "_" + Global.sPrice + "@";
-            Transform mTwoerPos = GameObject.Find("Map").transform.GetChild(3);
-            for (int i = 0; i < mTwoerPos.childCount; i++)
+            Transform mTowerPos = GameObject.Find("Map").transform.GetChild(3);
+            for (int i = 0; i < mTowerPos.childCount; i++)
             {
-                if (mTwoerPos.GetChild(i).childCount > 0)
+                if (mTowerPos.GetChild(i).childCount > 0)
                 {
                     // Only slots on the TowerBase layer with a child are saved; the tower model
                     // sits at child 0, then child 1.
-                    if (mTwoerPos.GetChild(i).gameObject.layer.Equals(LayerMask.NameToLayer("TowerBase")))
+                    if (mTowerPos.GetChild(i).gameObject.layer.Equals(LayerMask.NameToLayer("TowerBase")))
                     {
-                        TowerModel model = mTwoerPos.GetChild(i).GetChild(0).GetChild(1).GetComponent<TowerRange>().mModel;
+                        TowerModel model = mTowerPos.GetChild(i).GetChild(0).GetChild(1).GetComponent<TowerRange>().mModel;
                         kSave += i + "_" + model.state + "_" + model.level + "*";
                     }
                 }
@@ -423,7 +423,7 @@ public class InitMap : MonoBehaviour
                 EnemyModel model = objEnemies[i].GetComponent<Enemy>().mModel;
                 kSave += objEnemies[i].GetComponent<Enemy>().nextPos + "_" + model.level + "_" + model.line + "_" + model.curHeath+ "_" + model.heathBarSize + "_" + objEnemies[i].transform.position.x + "_" + objEnemies[i].transform.position.z + "*";
             }
-            PlayerPrefs.SetString(Global.KEY_SAVE + Global.sMap.ToString(), kSave);
+            PlayerPrefs.SetString(Global.KEY_SAVE + Global.sMap, kSave);
         }
     }
 
