@@ -202,24 +202,22 @@ public class MoveCamera : MonoBehaviour
                 {
                     isZoom = true;
                 }
-                Vector3 posptz = transform.position;
-                posptz.y += z;
-                transform.position = posptz;
+                Vector3 pos = transform.position;
+                pos.y += z;
+                transform.position = pos;
 
-                PlayerPrefs.SetFloat("CameraPos",posptz.y);
-                PlayerPrefs.SetFloat("CameraPosX", posptz.x);
-                PlayerPrefs.SetFloat("CameraPosZ", posptz.z);
+                PlayerPrefs.SetFloat("CameraPos",pos.y);
+                PlayerPrefs.SetFloat("CameraPosX", pos.x);
+                PlayerPrefs.SetFloat("CameraPosZ", pos.z);
 
-                posptz.y = 0;
-                posptz.x = transform.position.x; 
-                posptz.x = transform.position.x + transform.position.y * rateX;
-                posptz.z = transform.position.z + transform.position.y * rateY;
-                mTopPosPre.position = posptz;
+                pos.y = 0;
+                pos.x = transform.position.x + transform.position.y * rateX;
+                pos.z = transform.position.z + transform.position.y * rateY;
+                mTopPosPre.position = pos;
 
-                posptz.x = transform.position.x;           
-                posptz.x = transform.position.x - transform.position.y * rateX;
-                posptz.z = transform.position.z - transform.position.y * rateY;
-                mBottomPosPre.position = posptz;
+                pos.x = transform.position.x - transform.position.y * rateX;
+                pos.z = transform.position.z - transform.position.y * rateY;
+                mBottomPosPre.position = pos;
             }
         }
         else if (z > 0)
@@ -239,46 +237,44 @@ public class MoveCamera : MonoBehaviour
                         return;
                     }
                 }
-                Vector3 posptz = transform.position;
-                posptz.y += z;
-                transform.position = posptz;
+                Vector3 pos = transform.position;
+                pos.y += z;
+                transform.position = pos;
 
-                PlayerPrefs.SetFloat("CameraPos", posptz.y);
+                PlayerPrefs.SetFloat("CameraPos", pos.y);
 
-                posptz.y = 0;
-                posptz.x = transform.position.x;
-                posptz.x = transform.position.x + transform.position.y * rateX;
-                posptz.z = transform.position.z + transform.position.y * rateY;
-                mTopPosPre.position = posptz;
+                pos.y = 0;
+                pos.x = transform.position.x + transform.position.y * rateX;
+                pos.z = transform.position.z + transform.position.y * rateY;
+                mTopPosPre.position = pos;
 
-                posptz.x = transform.position.x;
-                posptz.x = transform.position.x - transform.position.y * rateX;
-                posptz.z = transform.position.z - transform.position.y * rateY;
-                mBottomPosPre.position = posptz;
+                pos.x = transform.position.x - transform.position.y * rateX;
+                pos.z = transform.position.z - transform.position.y * rateY;
+                mBottomPosPre.position = pos;
 
                 // After zooming out, the camera is moved back so the widened view does not cross
                 // the map limits.
-                posptz = transform.position;
+                pos = transform.position;
 
                 if (mTopPosPre.position.x > mLimitMax)
                 {
-                    posptz.x = transform.position.x + (mLimitMax - mTopPosPre.position.x );
+                    pos.x = transform.position.x + (mLimitMax - mTopPosPre.position.x );
                 }else if (mBottomPosPre.position.x < mLimitMin)
                 {
-                    posptz.x = transform.position.x + (mLimitMin - mBottomPosPre.position.x);
+                    pos.x = transform.position.x + (mLimitMin - mBottomPosPre.position.x);
                 }
 
                 if (mTopPosPre.position.z > mLimitMax)
                 {
-                    posptz.z = transform.position.z + (mLimitMax - mTopPosPre.position.z );
+                    pos.z = transform.position.z + (mLimitMax - mTopPosPre.position.z );
                 }
                 else if (mBottomPosPre.position.z < mLimitMin)
                 {
-                    posptz.z =  transform.position.z + (mLimitMin - mBottomPosPre.position.z );
+                    pos.z =  transform.position.z + (mLimitMin - mBottomPosPre.position.z );
                 }
-                transform.position = posptz;                
-                PlayerPrefs.SetFloat("CameraPosX", posptz.x);
-                PlayerPrefs.SetFloat("CameraPosZ", posptz.z);
+                transform.position = pos;                
+                PlayerPrefs.SetFloat("CameraPosX", pos.x);
+                PlayerPrefs.SetFloat("CameraPosZ", pos.z);
             }
         }
     }
