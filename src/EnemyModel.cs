@@ -14,7 +14,7 @@ public class EnemyModel
     public float posX { get; set; }
     public float posZ { get; set; }
     /// <summary>
-    /// Only the properties are shown; nothing here keeps curHeath within heath or sets a starting
+    /// Plain properties: nothing here keeps curHeath within heath or sets a starting
     /// value.
     /// </summary>
     public Int32 nextPos { get; set; }
